@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class RegisterMovement : MakeBoxNoises
+{
+    private static GameObject BoxTracker;
+
+    private static string BOX_TRACKER_DIRECTORY = "Prefabs/CheckForMovement";
+
+    [SerializeField]
+    private Transform m_pBoxTransform;
+
+    public void RecordStart()
+    {
+        if (null == BoxTracker)
+        {  
+            BoxTracker = (GameObject)Resources.Load(BOX_TRACKER_DIRECTORY); 
+        }// iff
+        // Each call creates a new tracker at this box's position, with its radius taken from the
+        // box's x scale.
+        GameObject box = (GameObject)Instantiate(BoxTracker);
+        box.transform.position = transform.position;
+        // The tracker watches this box object, so points are scored when the box itself leaves the
+        // sphere.
+        box.GetComponent<MovedFromStart>().SetUp(m_pBoxTransform.localScale.x, this.gameObject);
+    } // func
+}
