@@ -18,13 +18,10 @@ public abstract class Play
         .Select(f => (f, f.GetValue(null))).ToList();
 
     private readonly StringWriter m_output = new StringWriter();
+    private bool m_fresh = true;
 
     protected Play()
     {
-        foreach ((FieldInfo field, object value) in ms_fresh)
-        {
-            field.SetValue(null, value);
-        }
         PlayerPrefs.DeleteAll();
         Engine.sounds.Clear();
         Scenes.Register();
@@ -35,6 +32,12 @@ public abstract class Play
     protected string Start(int scene, params string[] commands)
     {
         Engine.Open(scene);
+        // After the last test's scene is gone, before this one's first frame.
+        foreach ((FieldInfo field, object value) in m_fresh ? ms_fresh : new List<(FieldInfo, object)>())
+        {
+            field.SetValue(null, value);
+        }
+        m_fresh = false;
         return Run(commands);
     }
 
