@@ -155,7 +155,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour behaviour in Behaviours())
             {
-                if (behaviour.m_started && behaviour.isActiveAndEnabled && behaviour != null)
+                if (behaviour != null && behaviour.m_started && behaviour.isActiveAndEnabled)
                 {
                     Send(behaviour, message);
                 }

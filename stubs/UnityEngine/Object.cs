@@ -70,11 +70,6 @@ namespace UnityEngine
             get { return (Transform)m_components[0]; }
         }
 
-        public bool activeSelf
-        {
-            get { return m_active; }
-        }
-
         public bool activeInHierarchy
         {
             get { return m_active && !m_destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
