@@ -39,19 +39,25 @@ public class BoxTests : Play
     [Fact]
     public void Boxes_and_balls_sound_by_size_type_and_what_they_hit()
     {
-        string shown = Start(2, "wait 3", "tap", "wait 1", "look -1 0 1", "tap", "wait 1", "look 1 0 1", "tap", "wait 2",
-            "look 0 -1 0.2", "tap", "wait 1", "show");
+        string shown = Start(2, "wait 3", "tap", "wait 1", "look -1 0 1", "tap", "wait 1", "look 1 0 1", "tap", "wait 2", "show");
         Assert.Matches("sound SmallBox: (smallBoxSounds|goofySounds)", shown);
         Assert.Matches("sound BigBox: (mediumBoxSounds|goofySounds)", shown);
         Assert.Matches("sound HugeBox: (largeBoxSounds|goofySounds)", shown);
-        Dictionary<string, string> folders = new Dictionary<string, string>
+        AssertBallSounds(shown, "BoxSound");
+        string grounded = Run("look 0 -1 0", "tap", "tap", "tap", "tap", "tap", "tap", "tap", "tap", "wait 1", "show");
+        AssertBallSounds(grounded, "GroundSound");
+    }
+
+    // Every ball sound is of the ball's own type and of what it hit.
+    private static void AssertBallSounds(string shown, string hit)
+    {
+        Dictionary<string, string> types = new Dictionary<string, string>
         {
             { "BasketBall", "bBall" }, { "BowlingBall", "bowlingBall" }, { "TennisBall", "tennisball" }, { "Ball", "ball" }
         };
         string[] played = shown.Split('\n').Where(l => l.Contains("Ball(Clone)") && !l.Contains("throwSFX")).ToArray();
-        Assert.Contains(played, l => l.Contains("Ground"));
-        Assert.Contains(played, l => l.Contains("BoxSound"));
-        Assert.All(played, l => Assert.StartsWith("sound " + l.Split(' ')[1].Replace("(Clone):", "") + ": " + folders[l.Split(' ')[1].Replace("(Clone):", "")], l.Replace("(Clone)", "")));
+        Assert.NotEmpty(played);
+        Assert.All(played, l => Assert.Matches("^sound (\\w+)\\(Clone\\): " + types[l.Split(' ', '(')[1]] + hit, l));
     }
 
     [Fact]
@@ -125,6 +131,7 @@ public class BoxTests : Play
             float main = ball.name.StartsWith("Basket") ? colour.r : ball.name.StartsWith("Bowling") ? colour.b
                 : ball.name.StartsWith("Tennis") ? colour.g : Mathf.Max(colour.r, Mathf.Max(colour.g, colour.b));
             Assert.Equal(1, main);
+            Assert.NotEqual(Color.white, colour);
         }
         Assert.Equal(3, Balls().Select(b => b.GetComponent<MeshRenderer>().material).Distinct().Count());
     }

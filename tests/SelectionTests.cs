@@ -46,7 +46,14 @@ public class SelectionTests : Play
         string shown = Start(32, "wait 0.1", "look -12 -2.15 7.2", "tap", "wait 1.4", "look 0 0 1", "tap", "wait 0.8", "show");
         Assert.Matches("sound CreditsBox: ", shown);
         Assert.Matches("sound Level1Box: ", shown);
-        string[] scenes = (shown + Run("wait 3")).Split('\n');
+        float volume = AudioListener.volume;
+        while (Application.loadedLevel == 32)
+        {
+            shown += Run("wait 0.02");
+            Assert.True(AudioListener.volume <= volume);
+            volume = AudioListener.volume;
+        }
+        string[] scenes = shown.Split('\n');
         Assert.Contains("scene 35", scenes);
         Assert.DoesNotContain("scene 1", scenes);
     }
