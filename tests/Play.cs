@@ -33,11 +33,11 @@ public abstract class Play
     {
         Engine.Open(scene);
         // After the last test's scene is gone, before this one's first frame.
-        foreach ((FieldInfo field, object value) in m_fresh ? ms_fresh : new List<(FieldInfo, object)>())
+        if (m_fresh)
         {
-            field.SetValue(null, value);
+            ms_fresh.ForEach(f => f.Item1.SetValue(null, f.Item2));
+            m_fresh = false;
         }
-        m_fresh = false;
         return Run(commands);
     }
 

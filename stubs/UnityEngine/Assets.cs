@@ -82,7 +82,7 @@ namespace UnityEngine
             string directory = Path.Combine(Root, path);
             if (!Directory.Exists(directory))
             {
-                return Load(path) is T single ? new[] { single } : new T[0];
+                return new T[0];
             }
             return Directory.GetFiles(directory, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal).Select(Asset).OfType<T>().ToArray();
         }
