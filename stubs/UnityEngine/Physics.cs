@@ -126,6 +126,7 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             List<Collider> colliders = Object.FindObjectsOfType<Collider>().ToList();
+            List<Rigidbody> bodies = colliders.Select(c => c.attachedRigidbody).ToList();
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 body.transform.position += body.velocity * dt;
@@ -140,8 +141,8 @@ namespace UnityEngine
                 {
                     Collider a = colliders[i];
                     Collider b = colliders[j];
-                    Rigidbody bodyA = a.attachedRigidbody;
-                    Rigidbody bodyB = b.attachedRigidbody;
+                    Rigidbody bodyA = bodies[i];
+                    Rigidbody bodyB = bodies[j];
                     if ((bodyA == null && bodyB == null) || bodyA == bodyB || !Overlap(a, b, out Vector3 normal, out float depth))
                     {
                         continue;
