@@ -51,14 +51,13 @@ public class InstantiateBallsOnCollision : MonoBehaviour
                 // Each clone lands inside a cube of half-width m_spawnRange around the spawn
                 // point, so with 3 every axis is offset by -3 to 3.
                 ballClone.transform.position = new Vector3(m_pSpawnPoint.position.x + Random.Range(-m_spawnRange, m_spawnRange), m_pSpawnPoint.position.y + Random.Range(-m_spawnRange, m_spawnRange), m_pSpawnPoint.position.z + Random.Range(-m_spawnRange, m_spawnRange));
-                StartCoroutine(ExplosionOverTime(ballClone));
+                ballClone.GetComponent<MonoBehaviour>().StartCoroutine(ExplosionOverTime(ballClone));
             }
 
             GameObject audioSource = Instantiate(ms_pAudioSource);
             audioSource.transform.position = transform.position;
-            // The burst coroutines were started on this object, and Unity stops a destroyed
-            // object's coroutines, so the explosion force may not run for its full time after this
-            // line.
+            // The burst coroutines run on the balls, so the explosion force keeps running for its
+            // full time after this object is gone.
             Destroy(gameObject);
         }
     } // func
@@ -69,6 +68,8 @@ public class InstantiateBallsOnCollision : MonoBehaviour
     /// </summary>
     IEnumerator ExplosionOverTime(GameObject aBall)
     {
+        // Read before this object, and the spawn point with it, is destroyed.
+        Vector3 spawnPosition = m_pSpawnPoint.position;
         float t = 0;
         float dt = 0;
         while (t < m_explosionTime)
@@ -77,7 +78,7 @@ public class InstantiateBallsOnCollision : MonoBehaviour
             t += dt;
             // Scaling by dt spreads the force over the steps: with 1000 and a 0.02 s step each
             // push is 20, and the last argument reuses the force value as the explosion radius.
-            aBall.GetComponent<Rigidbody>().AddExplosionForce(m_explosionForce * dt, m_pSpawnPoint.position, m_explosionForce);
+            aBall.GetComponent<Rigidbody>().AddExplosionForce(m_explosionForce * dt, spawnPosition, m_explosionForce);
 
             yield return new WaitForFixedUpdate();
         }

@@ -80,7 +80,11 @@ public class BoxTests : Play
         Assert.InRange(Balls().Length - 1, 15, 29);
         GameObject effect = GameObject.Find("AudioSourceWithParticleEffects(Clone)");
         Assert.Equal(new Vector3(-3, 7.4f, 6.8f).ToString(), effect.transform.position.ToString());
-        Run("wait 10");
+        // The balls are pushed outward for the whole explosion time, after the box is gone.
+        float speed = Balls().Sum(b => b.GetComponent<Rigidbody>().velocity.magnitude);
+        Run("wait 0.5");
+        Assert.True(Balls().Sum(b => b.GetComponent<Rigidbody>().velocity.magnitude) > speed + 20);
+        Run("wait 9.5");
         Assert.True(effect == null);
     }
 
