@@ -416,6 +416,15 @@ public class TrackBoxes : MonoBehaviour
 	{
 		m_tallying = true;
 
+		// AddToScoreCoroutine is stopped, so the points it had not yet moved are moved here.
+		while (m_PointsQueue.Count > 0)
+		{
+			int points = m_PointsQueue.Dequeue ();
+			m_Points.Enqueue (points);
+			m_ComboPoints.Enqueue (points);
+			m_ComboScore += points;
+		}
+
 		while (m_ComboPoints.Count > 0)
 		{
 			int ratePerFrame = (int)Mathf.Floor(Mathf.Sqrt ((float)m_ComboPoints.Count) / 5f) + 1;

@@ -94,6 +94,10 @@ public class LevelTests : Play
         Assert.Equal(5, shown.Split('\n').Count(l => l.StartsWith("sound TrackBoxes: beep")));
         Assert.Contains("sound TrackBoxes: whistle", shown);
         Assert.NotEqual(new Vector3(0, 20, 10).ToString(), GameObject.Find("TimesUp").transform.position.ToString());
+
+        // Points scored in the last second still count, in the score and in the results.
+        Assert.Contains("text gameCanvas/ScoreParent/Score: 210", Start(2, "wait 3", "tap", "tap", "wait 58.3", "look 1 0 0", "hold 2", "wait 3", "show"));
+        Assert.Contains("text resultsCanvas/YourScore: 210", Run("wait 6", "show"));
     }
 
     [Fact]
