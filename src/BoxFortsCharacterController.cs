@@ -219,8 +219,8 @@ public class BoxFortsCharacterController : MonoBehaviour {
 	private IEnumerator RemovePowerUp()
 	{
 		// Each step shrinks the bar. For example, at i = 5 the x scale is (15-5)/15 = 2/3 of the
-		// starting scale, and at i = 15 it is 0.
-		for (int i = 0; i <= POWER_TIME; ++i)
+		// starting scale, and at i = 14 it is 1/15; the power is cleared after the 15th second.
+		for (int i = 0; i < POWER_TIME; ++i)
 		{
 			m_powerUpHud.transform.localScale = new Vector3(((POWER_TIME-i) / POWER_TIME )* m_PowerUpStartingScale.x, m_powerUpHud.transform.localScale.y, m_powerUpHud.transform.localScale.z);
 			m_powerUpHud.transform.localPosition = new Vector3(Mathf.Lerp(m_StartingX, m_FinishingX, i / POWER_TIME), 2, 0);

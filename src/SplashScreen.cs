@@ -251,7 +251,7 @@ public class SplashScreen : MonoBehaviour
 		while(moveTime <= 0.5f)
 		{
 			moveTime += Time.deltaTime;
-			m_pTimesUp.transform.position = Vector3.Slerp(originalPos, m_pTimeUpTargetTwo.transform.position, inCurve.Evaluate(moveTime/1.0f));
+			m_pTimesUp.transform.position = Vector3.Slerp(originalPos, m_pTimeUpTargetTwo.transform.position, inCurve.Evaluate(moveTime/0.5f));
 			yield return new WaitForEndOfFrame();
 		}
 

@@ -96,7 +96,7 @@ public class TitleScreen : MonoBehaviour
             }
             else
             {
-                float elapsedFadeTime = Mathf.Min(screenStateTime - fadeInTime, fadeOutTime);
+                float elapsedFadeTime = Mathf.Min(screenStateTime - fadeInTime, this.m_pFadeDuration);
                 screenTransitionProgress = 1.0f - (elapsedFadeTime / this.m_pFadeDuration);
             }
             inverseSineScreenTransitionProgress = Mathf.Sin(screenTransitionProgress * Mathf.PI * 0.5f);
