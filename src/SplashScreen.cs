@@ -28,7 +28,7 @@ public class SplashScreen : MonoBehaviour
 	// ---------- End Constants -----------
 
 	// ---------- Begin Personal Variables ----------
-	private const float m_MoveOutTime = 0.5f;
+	private const float MOVE_OUT_TIME = 0.5f;
 
 	[FormerlySerializedAs("player")]
     [TooltipAttribute("The object with the cardboard scripts attached")]
@@ -233,10 +233,10 @@ public class SplashScreen : MonoBehaviour
 		Vector3 originalPos = m_pTimesUp.transform.position;
 		ms_GameFrozen = true;
 		yield return new WaitForSeconds(0.5f);
-		while(moveTime <= 1.0f)
+		while(moveTime <= MOVE_IN_TIME)
 		{
 			moveTime += Time.deltaTime;
-			m_pTimesUp.transform.position = Vector3.Slerp(originalPos, m_pTimeUpTargetOne.transform.position, inCurve.Evaluate(moveTime/1.0f));
+			m_pTimesUp.transform.position = Vector3.Slerp(originalPos, m_pTimeUpTargetOne.transform.position, inCurve.Evaluate(moveTime/MOVE_IN_TIME));
 			yield return new WaitForEndOfFrame();
 		}
 		moveTime = 0.0f;
@@ -248,10 +248,10 @@ public class SplashScreen : MonoBehaviour
 		{
 			yield return new WaitForEndOfFrame();
 		}
-		while(moveTime <= 0.5f)
+		while(moveTime <= MOVE_OUT_TIME)
 		{
 			moveTime += Time.deltaTime;
-			m_pTimesUp.transform.position = Vector3.Slerp(originalPos, m_pTimeUpTargetTwo.transform.position, inCurve.Evaluate(moveTime/0.5f));
+			m_pTimesUp.transform.position = Vector3.Slerp(originalPos, m_pTimeUpTargetTwo.transform.position, inCurve.Evaluate(moveTime/MOVE_OUT_TIME));
 			yield return new WaitForEndOfFrame();
 		}
 
@@ -360,8 +360,8 @@ public class SplashScreen : MonoBehaviour
 		}
 		// Loading starts now but activation waits until after the fade to black, so the switch is
 		// hidden from the player.
-		AsyncOperation m_loadLevel = Application.LoadLevelAsync (levelNumber);
-			m_loadLevel.allowSceneActivation = false;
+		AsyncOperation loadLevel = Application.LoadLevelAsync (levelNumber);
+			loadLevel.allowSceneActivation = false;
 			fadeInTime = 0.0f;
 			while (fadeInTime <= m_fadeDuration) {
 				fadeInTime += Time.deltaTime;
@@ -430,7 +430,7 @@ public class SplashScreen : MonoBehaviour
 			yield return new WaitForEndOfFrame ();
 		}
 
-		m_loadLevel.allowSceneActivation = true;
+		loadLevel.allowSceneActivation = true;
 
 
 	}
