@@ -12,7 +12,7 @@ public class GoToCreditsBox : LevelSelectionBox
 
     void Start()
     {
-        m_fading = false;
+        ms_fading = false;
         // Scene index used when this box is chosen.
         m_level = CREDITS_SCENE_NUMBER;
         // must occur in every script

@@ -21,7 +21,7 @@ public class GoToLevelSelectionSceneBox : LevelSelectionBox
 
     void Start()
     {
-        m_fading = false;
+        ms_fading = false;
         // For example, selection index 2 goes to scene 34.
         m_level = SELECT_LEVEL_OFFSET + m_selectionIndex;
 

@@ -6,7 +6,7 @@ public class LevelSelectionBox : MonoBehaviour
     protected const string SMALL_BOX_DIRECTORY = "smallBoxSounds";
     protected const string MEDIUM_BOX_DIRECTORY = "mediumBoxSounds";
     protected const string LARGE_BOX_DIRECTORY = "largeBoxSounds";
-    protected const float m_volumeFactor = 10f;
+    protected const float VOLUME_FACTOR = 10f;
 
     protected static AudioClip[] ms_goofySounds = null;
     protected static AudioClip[] ms_boxBoxSounds;
@@ -20,11 +20,11 @@ public class LevelSelectionBox : MonoBehaviour
     [SerializeField] protected SpriteRenderer[] m_pThreeStars;
     [SerializeField] protected int m_level;
 
-    protected static bool m_fading = false;
+    protected static bool ms_fading = false;
 
     protected AudioSource m_pAudioSource;
 
-    protected float ms_kickVolume = 0.4f;
+    protected float m_kickVolume = 0.4f;
 
     // Use this for initialization
     void Start ()
@@ -93,7 +93,7 @@ public class LevelSelectionBox : MonoBehaviour
         float collisionVolume;
         // && binds tighter than ||, so this plays when the source is idle and volume is above 0.2,
         // or whenever the hit is louder than the current volume.
-        if ((collisionVolume = (collision.impulse.magnitude / m_volumeFactor)) > 0.2f && m_pAudioSource.isPlaying == false ||
+        if ((collisionVolume = (collision.impulse.magnitude / VOLUME_FACTOR)) > 0.2f && m_pAudioSource.isPlaying == false ||
             collisionVolume > m_pAudioSource.volume)
         {
             m_pAudioSource.volume = collisionVolume;
@@ -125,9 +125,9 @@ public class LevelSelectionBox : MonoBehaviour
         {
             // The flag is static, so only the first box hit in the scene starts the fade and picks
             // the level.
-            if (!m_fading)
+            if (!ms_fading)
             {
-                m_fading = true;
+                ms_fading = true;
                 SplashScreen.StaticCallFadeToBlack(m_level);
             } // if
             

@@ -17,9 +17,9 @@ public class SetBoxTextureAndColor : MonoBehaviour
     [SerializeField]
     private MeshRenderer[] m_pMeshRenderers;
 
-    private static Texture[] m_pOneByOneTextures;
-    private static Texture[] m_pThreeByOneTextures;
-    private static Texture m_pBoxFlap;
+    private static Texture[] ms_pOneByOneTextures;
+    private static Texture[] ms_pThreeByOneTextures;
+    private static Texture ms_pBoxFlap;
 
     [SerializeField]
     private BoxType m_BoxType;
@@ -28,11 +28,11 @@ public class SetBoxTextureAndColor : MonoBehaviour
     {
         // Textures are static and loaded once for all boxes; the one-by-one array is the load
         // marker.
-        if (m_pOneByOneTextures == null)
+        if (ms_pOneByOneTextures == null)
         {
-            m_pOneByOneTextures = Resources.LoadAll<Texture>(ONE_BY_ONE_DIR);
-            m_pThreeByOneTextures = Resources.LoadAll<Texture>(THREE_BY_ONE_DIR);
-            m_pBoxFlap = Resources.Load<Texture>(BOX_FLAP_DIR);
+            ms_pOneByOneTextures = Resources.LoadAll<Texture>(ONE_BY_ONE_DIR);
+            ms_pThreeByOneTextures = Resources.LoadAll<Texture>(THREE_BY_ONE_DIR);
+            ms_pBoxFlap = Resources.Load<Texture>(BOX_FLAP_DIR);
         }// if
 
         SetBoxColor();
@@ -46,10 +46,10 @@ public class SetBoxTextureAndColor : MonoBehaviour
         switch (m_BoxType)
         {
             case BoxType.ONE_BY_ONE:
-                boxTexture = m_pOneByOneTextures[Random.Range(0, m_pOneByOneTextures.Length)];
+                boxTexture = ms_pOneByOneTextures[Random.Range(0, ms_pOneByOneTextures.Length)];
                 break;
             case BoxType.THREE_BY_ONE:
-                boxTexture = m_pThreeByOneTextures[Random.Range(0, m_pThreeByOneTextures.Length)];
+                boxTexture = ms_pThreeByOneTextures[Random.Range(0, ms_pThreeByOneTextures.Length)];
                 break;
         }// switch
 
@@ -58,7 +58,7 @@ public class SetBoxTextureAndColor : MonoBehaviour
         // Every renderer after index 0 is treated as a flap and gets the flap texture.
         for (int i = 1; i < m_pMeshRenderers.Length; ++i)
         {
-            m_pMeshRenderers[i].material.SetTexture("_OverlayTex", m_pBoxFlap);
+            m_pMeshRenderers[i].material.SetTexture("_OverlayTex", ms_pBoxFlap);
         }// for
 
         // All renderers share one color, so the flaps match the body of the box.

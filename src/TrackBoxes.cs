@@ -54,7 +54,7 @@ public class TrackBoxes : MonoBehaviour
 	private Queue<int> m_ComboPoints;
 	private Queue<int> m_PointsQueue;
 
-	private static bool m_FullPass;
+	private static bool ms_fullPass;
 
 	[SerializeField]
 	private bool comboActive;
@@ -77,12 +77,12 @@ public class TrackBoxes : MonoBehaviour
 	public static bool FullPass
 	{
 		get
-		{ return m_FullPass; }
+		{ return ms_fullPass; }
 	}
 
-	private static bool m_gameStarted;
+	private static bool ms_gameStarted;
 
-	private static bool m_tallying;
+	private static bool ms_tallying;
 
 	private IEnumerator m_pTrackingLevel;
 	private IEnumerator m_pTrackingCombos;
@@ -129,12 +129,12 @@ public class TrackBoxes : MonoBehaviour
 
 	public static bool Tallying
 	{
-		get { return m_tallying; }
+		get { return ms_tallying; }
 	}
 
 	public static bool GameStarted
 	{
-		get { return m_gameStarted; }
+		get { return ms_gameStarted; }
 	}
 
 	// Use this for initialization
@@ -159,7 +159,7 @@ public class TrackBoxes : MonoBehaviour
 		m_nextLevel = Application.loadedLevel + 1;
 
 		ms_pInstance = this;
-		m_gameStarted = false;
+		ms_gameStarted = false;
 		m_pTrackingLevel = StartTrackingBoxes();
 		StartCoroutine(m_pTrackingLevel);
 
@@ -175,14 +175,14 @@ public class TrackBoxes : MonoBehaviour
 	{
 		// Points are only moved into the combo once the game has started and a box has scored, so
 		// TrackCombos and this loop begin together.
-		while (!m_gameStarted || !m_firstBoxHasBeenMoved)
+		while (!ms_gameStarted || !m_firstBoxHasBeenMoved)
 		{
 			yield return new WaitForEndOfFrame();
 		}
 
 		while (true)
 		{
-			while (m_tallying) 
+			while (ms_tallying) 
 			{
 				yield return new WaitForSeconds (1f);
 			}
@@ -222,10 +222,10 @@ public class TrackBoxes : MonoBehaviour
 
 	public static void StartGame()
 	{
-		if (!m_gameStarted)
+		if (!ms_gameStarted)
 		{
 			ms_pInstance.m_firstBoxHasBeenMoved = false;
-			m_gameStarted = true;
+			ms_gameStarted = true;
 			if (ms_pInstance.m_LevelTime > 0)
 			{
 				// Scene index 1 holds the countdown until the tutorial ends.
@@ -258,7 +258,7 @@ public class TrackBoxes : MonoBehaviour
 	{
 		float comboIterationWaitTime = STARTING_COMBO_TIME;
 
-		while (!m_gameStarted || !m_firstBoxHasBeenMoved)
+		while (!ms_gameStarted || !m_firstBoxHasBeenMoved)
 		{
 			yield return new WaitForEndOfFrame();
 		}
@@ -289,7 +289,7 @@ public class TrackBoxes : MonoBehaviour
 				comboIterationWaitTime = 1.0f;
 				// While this is set, AddToScoreCoroutine stops moving queued points into the
 				// combo, so the combo being tallied cannot grow underneath the loop.
-				m_tallying = true;
+				ms_tallying = true;
 				if (m_ComboScore > INCREDIBLE_COMBO_AMOUNT)
 				{
 					m_pAudioSource.PlayOneShot(m_pIncredible);
@@ -339,7 +339,7 @@ public class TrackBoxes : MonoBehaviour
 
 				ms_pInstance.m_pInGameComboText.enabled = false;
 				ms_pInstance.m_pPlusSignText.enabled = false;
-				m_tallying = false;
+				ms_tallying = false;
 				m_ComboPoints.Clear ();
 
 				while (!m_doneShrinking) yield return new WaitForSeconds (0.2f);
@@ -414,7 +414,7 @@ public class TrackBoxes : MonoBehaviour
 
 	public IEnumerator FinalTally()
 	{
-		m_tallying = true;
+		ms_tallying = true;
 
 		// AddToScoreCoroutine is stopped, so the points it had not yet moved are moved here.
 		while (m_PointsQueue.Count > 0)
@@ -442,7 +442,7 @@ public class TrackBoxes : MonoBehaviour
 		ms_pInstance.m_pInGameComboText.enabled = false;
 		ms_pInstance.m_pPlusSignText.enabled = false;
 
-		m_tallying = false;
+		ms_tallying = false;
 	}
 	public static void CollectGoal()
 	 {
@@ -453,7 +453,7 @@ public class TrackBoxes : MonoBehaviour
 
 	public static void finalPass()
 	{
-		m_FullPass = false;
+		ms_fullPass = false;
 		ms_pInstance.StartCoroutine (ms_pInstance.FinishLevel ());
 	}
 
@@ -480,7 +480,7 @@ public class TrackBoxes : MonoBehaviour
 		m_pAudioSource.volume = 1;
 		// Set only after the whole queue has been counted; finalPass clears it so readers can wait
 		// on the replay.
-		m_FullPass = true;
+		ms_fullPass = true;
 	}
 
 	// Gets all objects tagged "Boxes" and has them check their status so we have their original positions.
