@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class RegisterMovement : MakeBoxNoises
 {
-    private static GameObject BoxTracker;
+    private static GameObject ms_pBoxTracker;
 
     private static string BOX_TRACKER_DIRECTORY = "Prefabs/CheckForMovement";
 
@@ -11,16 +11,16 @@ public class RegisterMovement : MakeBoxNoises
 
     public void RecordStart()
     {
-        if (null == BoxTracker)
+        if (null == ms_pBoxTracker)
         {  
-            BoxTracker = (GameObject)Resources.Load(BOX_TRACKER_DIRECTORY); 
+            ms_pBoxTracker = (GameObject)Resources.Load(BOX_TRACKER_DIRECTORY); 
         }// iff
         // Each call creates a new tracker at this box's position, with its radius taken from the
         // box's x scale.
-        GameObject box = (GameObject)Instantiate(BoxTracker);
-        box.transform.position = transform.position;
+        GameObject tracker = (GameObject)Instantiate(ms_pBoxTracker);
+        tracker.transform.position = transform.position;
         // The tracker watches this box object, so points are scored when the box itself leaves the
         // sphere.
-        box.GetComponent<MovedFromStart>().SetUp(m_pBoxTransform.localScale.x, this.gameObject);
+        tracker.GetComponent<MovedFromStart>().SetUp(m_pBoxTransform.localScale.x, this.gameObject);
     } // func
 }

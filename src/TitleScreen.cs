@@ -86,7 +86,7 @@ public class TitleScreen : MonoBehaviour
         float fadeInTime = this.m_pFadeDuration + screenDelay;
         float fadeOutTime = fadeInTime + this.m_pFadeDuration;
         float screenTransitionProgress = 1.0f;
-        float inverseSineScreenTransitionProgress = 1.0f;
+        float sineScreenTransitionProgress = 1.0f;
 
         if(screenStateTime < m_pFadeDuration || screenStateTime > fadeInTime)
         {
@@ -99,9 +99,9 @@ public class TitleScreen : MonoBehaviour
                 float elapsedFadeTime = Mathf.Min(screenStateTime - fadeInTime, this.m_pFadeDuration);
                 screenTransitionProgress = 1.0f - (elapsedFadeTime / this.m_pFadeDuration);
             }
-            inverseSineScreenTransitionProgress = Mathf.Sin(screenTransitionProgress * Mathf.PI * 0.5f);
+            sineScreenTransitionProgress = Mathf.Sin(screenTransitionProgress * Mathf.PI * 0.5f);
         }
-        SetScreenAlpha(screenObject, inverseSineScreenTransitionProgress);
+        SetScreenAlpha(screenObject, sineScreenTransitionProgress);
 
         return screenStateTime >= fadeOutTime;
     }

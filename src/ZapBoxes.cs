@@ -60,7 +60,7 @@ public class ZapBoxes : MonoBehaviour {
     /// Pushes the box every physics step until OnTriggerExit stops this coroutine; it never ends by
     /// itself.
     /// </summary>
-    public IEnumerator ZapUntilFarAway(Transform explosionTransform)
+    public IEnumerator ZapUntilFarAway(Transform boxTransform)
     {
 		float kickPower = 0.1f;
 
@@ -73,10 +73,10 @@ public class ZapBoxes : MonoBehaviour {
 
         float explosionMultiplier = Random.Range(ADDITIONAL_MASS, 0.5f);
 
-        Rigidbody rb = explosionTransform.GetComponent<Rigidbody>();
+        Rigidbody rb = boxTransform.GetComponent<Rigidbody>();
         float tPassed = 0;
         // The extra 0.2 keeps the force above zero even for very light bodies.
-        float massFactor = ADDITIONAL_MASS + explosionTransform.GetComponent<Rigidbody>().mass;
+        float massFactor = ADDITIONAL_MASS + boxTransform.GetComponent<Rigidbody>().mass;
 
 		while (true)
         {

@@ -25,10 +25,10 @@ public class uiHandler : MonoBehaviour {
 		Toggle[] toggles = Object.FindObjectsOfType<Toggle>();
 		foreach (Toggle t in toggles) {
 			if (t.name == "analyticsToggle") {
-				int staticVal = t.isOn? 1:0;
-				PlayerPrefs.SetInt("analyticsOn", staticVal);
+				int analyticsValue = t.isOn? 1:0;
+				PlayerPrefs.SetInt("analyticsOn", analyticsValue);
 				PlayerPrefs.Save();
-				Debug.LogWarning("Setting analytics to " + staticVal);
+				Debug.LogWarning("Setting analytics to " + analyticsValue);
 			}
 		}
 	}
