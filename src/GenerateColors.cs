@@ -42,44 +42,44 @@ public static class GenerateColors
             case 0:
                 return
                     new Color(
-                            (float)saturation / 255.0f,
-                            (float)brightness / 255.0f,
-                            (float)Random.Range(saturation, brightness) / 255.0f
+                            saturation / 255.0f,
+                            brightness / 255.0f,
+                            Random.Range(saturation, brightness) / 255.0f
                             );
             case 1:
                 return
                     new Color(
-                            (float)brightness / 255.0f,
-                            (float)saturation / 255.0f,
-                            (float)Random.Range(saturation, brightness) / 255.0f
+                            brightness / 255.0f,
+                            saturation / 255.0f,
+                            Random.Range(saturation, brightness) / 255.0f
                             );
             case 2:
                 return
                     new Color(
-                            (float)brightness / 255.0f,
-                            (float)Random.Range(saturation, brightness) / 255.0f,
-                            (float)saturation / 255.0f
+                            brightness / 255.0f,
+                            Random.Range(saturation, brightness) / 255.0f,
+                            saturation / 255.0f
                             );
             case 3:
                 return
                     new Color(
-                            (float)saturation / 255.0f,
-                            (float)Random.Range(saturation, brightness) / 255.0f,
-                            (float)brightness / 255.0f
+                            saturation / 255.0f,
+                            Random.Range(saturation, brightness) / 255.0f,
+                            brightness / 255.0f
                             );
             case 4:
                 return
                     new Color(
-                            (float)Random.Range(saturation, brightness) / 255.0f,
-                            (float)saturation / 255.0f,
-                            (float)brightness / 255.0f
+                            Random.Range(saturation, brightness) / 255.0f,
+                            saturation / 255.0f,
+                            brightness / 255.0f
                             );
             case 5:
                 return
                     new Color(
-                            (float)Random.Range(saturation, brightness) / 255.0f,
-                            (float)brightness / 255.0f,
-                            (float)saturation / 255.0f
+                            Random.Range(saturation, brightness) / 255.0f,
+                            brightness / 255.0f,
+                            saturation / 255.0f
                             );
             default:
                 // shouldn't happen
@@ -102,16 +102,16 @@ public static class GenerateColors
                     case 0: // Green
                         return
                             new Color(
-                                    (float)brightness / 255.0f,
-                                    (float)saturation / 255.0f,
-                                    (float)Random.Range(saturation, brightness) / 255.0f
+                                    brightness / 255.0f,
+                                    saturation / 255.0f,
+                                    Random.Range(saturation, brightness) / 255.0f
                                     );
                     case 1: // Blue
                         return
                             new Color(
-                                    (float)brightness / 255.0f,
-                                    (float)Random.Range(saturation, brightness) / 255.0f,
-                                    (float)saturation / 255.0f
+                                    brightness / 255.0f,
+                                    Random.Range(saturation, brightness) / 255.0f,
+                                    saturation / 255.0f
                                     );
                 }
                 // Not reachable, because i is only 0 or 1. This break falls through to return
@@ -124,16 +124,16 @@ public static class GenerateColors
                     case 0: // red
                         return
                             new Color(
-                                    (float)saturation / 255.0f,
-                                    (float)brightness / 255.0f,
-                                    (float)Random.Range(saturation, brightness) / 255.0f
+                                    saturation / 255.0f,
+                                    brightness / 255.0f,
+                                    Random.Range(saturation, brightness) / 255.0f
                                     );
                     case 1: // blue
                         return
                             new Color(
-                                    (float)Random.Range(saturation, brightness) / 255.0f,
-                                    (float)brightness / 255.0f,
-                                    (float)saturation / 255.0f
+                                    Random.Range(saturation, brightness) / 255.0f,
+                                    brightness / 255.0f,
+                                    saturation / 255.0f
                                     );
                 }
                 break;
@@ -144,16 +144,16 @@ public static class GenerateColors
                     case 0: // red
                         return
                             new Color(
-                                    (float)saturation / 255.0f,
-                                    (float)Random.Range(saturation, brightness) / 255.0f,
-                                    (float)brightness / 255.0f
+                                    saturation / 255.0f,
+                                    Random.Range(saturation, brightness) / 255.0f,
+                                    brightness / 255.0f
                                     );
                     case 1: // green
                         return
                             new Color(
-                                    (float)Random.Range(saturation, brightness) / 255.0f,
-                                    (float)saturation / 255.0f,
-                                    (float)brightness / 255.0f
+                                    Random.Range(saturation, brightness) / 255.0f,
+                                    saturation / 255.0f,
+                                    brightness / 255.0f
                                     );
                 }
                 break;

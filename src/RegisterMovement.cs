@@ -17,7 +17,7 @@ public class RegisterMovement : MakeBoxNoises
         }// iff
         // Each call creates a new tracker at this box's position, with its radius taken from the
         // box's x scale.
-        GameObject tracker = (GameObject)Instantiate(ms_pBoxTracker);
+        GameObject tracker = Instantiate(ms_pBoxTracker);
         tracker.transform.position = transform.position;
         // The tracker watches this box object, so points are scored when the box itself leaves the
         // sphere.

@@ -306,7 +306,7 @@ public class TrackBoxes : MonoBehaviour
 					GuitarManager.PlayRiff();
 				}
 
-				float maxCount = (float)m_ComboPoints.Count;
+				float maxCount = m_ComboPoints.Count;
 				// Text grows with the combo and is capped at 1.6x: a combo of 250 gives (250 +
 				// 500) / 500 = 1.5, and 300 or more hits the cap.
 				float scaleFactor = Mathf.Min ((m_ComboScore + SCORE_DIVISOR) / SCORE_DIVISOR, MAXIMUM_COMBO_TEXT_SIZE);
@@ -321,7 +321,7 @@ public class TrackBoxes : MonoBehaviour
 				{
 					// Drains faster as the queue grows: 1 point per frame below 25 entries, 2 from
 					// 25, 3 from 100, keeping long tallies short.
-					int ratePerFrame = (int)Mathf.Floor(Mathf.Sqrt ((float)m_ComboPoints.Count) / 5f) + 1;
+					int ratePerFrame = (int)Mathf.Floor(Mathf.Sqrt (m_ComboPoints.Count) / 5f) + 1;
 					for (int i = 0; i < ratePerFrame; i++)
 					{
 						int point = m_ComboPoints.Dequeue ();
@@ -427,7 +427,7 @@ public class TrackBoxes : MonoBehaviour
 
 		while (m_ComboPoints.Count > 0)
 		{
-			int ratePerFrame = (int)Mathf.Floor(Mathf.Sqrt ((float)m_ComboPoints.Count) / 5f) + 1;
+			int ratePerFrame = (int)Mathf.Floor(Mathf.Sqrt (m_ComboPoints.Count) / 5f) + 1;
 			for (int i = 0; i < ratePerFrame; i++)
 			{
 				int point = m_ComboPoints.Dequeue ();
@@ -467,7 +467,7 @@ public class TrackBoxes : MonoBehaviour
 		float newScore = 0;
 		while (m_Points.Count > 0)
 		{
-			int ratePerFrame = (int)Mathf.Floor(Mathf.Sqrt ((float)m_Points.Count) / 5f) + 1;
+			int ratePerFrame = (int)Mathf.Floor(Mathf.Sqrt (m_Points.Count) / 5f) + 1;
 			for (int i = 0; i < ratePerFrame; i++)
 			{
 				int pointValue = m_Points.Dequeue ();

@@ -43,7 +43,7 @@ public class uiHandler : MonoBehaviour {
 			if (t.name == "analyticsToggle") {
 				// A missing key reads as 1, so analytics shows as on until the player turns it
 				// off.
-				t.isOn = PlayerPrefs.GetInt("analyticsOn", (int)1) == 0? false:true;
+				t.isOn = PlayerPrefs.GetInt("analyticsOn", 1) == 0? false:true;
 				Debug.LogWarning("Analytics is " + t.isOn);
 			}
 		}
